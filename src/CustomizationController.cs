@@ -125,14 +125,13 @@ public class CustomizationController : MonoBehaviour {
     }
 
     /// <summary>
-    /// The wrap uses hatMaterials.Length for every slot. Jackets and pants must therefore have at
-    /// least as many materials and prices as hats, or the preview index goes out of range.
+    /// Each slot wraps at its own number of materials.
     /// </summary>
     public void NextItem(int number)
     {
         currentCustomizer.itemMaterialNumbers[number]++;
-        // Example with 4 hats: index 3 goes to 4, which is out of range, so it wraps to 0.
-        if (currentCustomizer.itemMaterialNumbers[number] >= currentCustomizer.hatMaterials.Length)
+        // Example with 4 items: index 3 goes to 4, which is out of range, so it wraps to 0.
+        if (currentCustomizer.itemMaterialNumbers[number] >= ItemCount(number))
         {
             currentCustomizer.itemMaterialNumbers[number] = 0;
         }
@@ -146,10 +145,15 @@ public class CustomizationController : MonoBehaviour {
         currentCustomizer.itemMaterialNumbers[number]--;
         if (currentCustomizer.itemMaterialNumbers[number] < 0)
         {
-            currentCustomizer.itemMaterialNumbers[number] = currentCustomizer.hatMaterials.Length - 1;
+            currentCustomizer.itemMaterialNumbers[number] = ItemCount(number) - 1;
         }
         CanSelect(number);
         currentCustomizer.UpdateItems();
+    }
+
+    int ItemCount(int number)
+    {
+        return number == 0 ? currentCustomizer.hatMaterials.Length : number == 1 ? currentCustomizer.jacketMaterials.Length : currentCustomizer.pantsMaterials.Length;
     }
 
     /// <summary>

@@ -18,9 +18,8 @@ public class Hider: MonoBehaviour
         if(t > 0f)
         {
             t -= Time.deltaTime;
-            // Hides the object only once the countdown goes below zero. Landing exactly on 0 stops
-            // the countdown without hiding it.
-            if(t < 0f)
+            // Hides the object once the countdown reaches zero, landing exactly on 0 included.
+            if(t <= 0f)
             {
                 t = 0f;
                 this.gameObject.SetActive(false);

@@ -80,6 +80,7 @@ public class LocationGenerator : MonoBehaviour
 
         SpawnBackground();
 
+        StartCoroutine(DifficultyCheck());
     }
 
     void InitializeTracks()

@@ -70,3 +70,10 @@ public class MecanimHelper : MonoBehaviour
         temp.animator.SetBool(temp.name, temp.boolValue);
     }  
 }
+
+public struct AnimToSet
+{
+    public Animator animator;
+    public string name;
+    public bool boolValue;
+}

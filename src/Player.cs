@@ -53,7 +53,7 @@ public class Player : MonoBehaviour
 
     private float minMovement;
 
-    private int SwipeID;
+    private int SwipeID = -1;
 
     /// <summary>
     /// Returns the instance stored by the last Awake; before that it searches the scene on every
@@ -328,11 +328,9 @@ public class Player : MonoBehaviour
 
         }
 
+        // A jump's SwitchJumps already ran in PerformAction, so only the roll is handled here.
         switch (CurrentDirection)
         {
-            case Direction.Up:
-                this.SwitchJumps();
-                break;
             case Direction.Down:
                 MecanimHelper.SetFinitAnimation(anim, "roll", true);
                 break;
@@ -463,6 +461,7 @@ public class Player : MonoBehaviour
         if(!IsDead)
         {
             this.UpdateInput();
+            this.Swipe();
             this.UpdateAnimation();
             
         }
