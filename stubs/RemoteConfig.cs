@@ -1,9 +1,9 @@
+// Stand-in for the remote-config server: the values come from RemoteConfig.txt next to the
+// program, one key=value a line.
 using System;
 using System.Globalization;
 using System.IO;
 
-// Stand-in for the remote-config server: the values come from RemoteConfig.txt next to the
-// program, one key=value a line.
 public static class RemoteConfig
 {
 	/// <summary>

@@ -27,12 +27,6 @@ namespace UnityEngine
 
 		public override int GetHashCode() { return base.GetHashCode(); }
 
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			GameObject source = original as GameObject ?? ((Component)(object)original).gameObject;
-			return Instantiate(original, source.transform.position, source.transform.rotation);
-		}
-
 		/// <summary>
 		/// Clones the whole tree; references to objects inside it point at their clones. Awake and
 		/// OnEnable run here, Start on the next frame.
@@ -264,10 +258,6 @@ namespace UnityEngine
 				Engine.Refresh(owner);
 			}
 		}
-
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index) { return children[index]; }
 
 		public Transform Find(string childName) { return children.FirstOrDefault(c => c.name == childName); }
 
