@@ -219,7 +219,8 @@ public class RunTests
 		game = Scene.Fresh();
 		game.Run("play", "land", "hit JumpOver", "key up", "hit obstacle");
 		Assert.Equal(ActionType.JumpOver, game.Runner.currentActionType);
-		game.Contact(front = game.Runner.GetComponentInChildren<FailProvider>().GetComponent<Collider>(), Object.FindObjectOfType<TrackBehaviour>().GetComponent<Collider>());
+		front = game.Runner.GetComponentInChildren<FailProvider>().GetComponent<Collider>();
+		game.Contact(front, Object.FindObjectOfType<TrackBehaviour>().GetComponent<Collider>());
 		Assert.False(game.Runner.IsDead);
 	}
 

@@ -77,7 +77,7 @@ namespace UnityEngine
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
 			return Engine.objects.Where(o => !o.destroyed && o.InScene && o.activeInHierarchy)
-				.SelectMany(o => o.components).OfType<T>().Where(c => c != null).ToArray();
+				.SelectMany(o => o.components).OfType<T>().ToArray();
 		}
 	}
 
@@ -141,14 +141,14 @@ namespace UnityEngine
 			return component;
 		}
 
-		public T GetComponent<T>() { return components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault(); }
+		public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
 
 		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
 
 		/// <summary>The object itself first, then its children, depth first.</summary>
 		public T[] GetComponentsInChildren<T>()
 		{
-			return components.Where(c => !c.destroyed).OfType<T>()
+			return components.OfType<T>()
 				.Concat(transform.children.SelectMany(child => child.gameObject.GetComponentsInChildren<T>())).ToArray();
 		}
 
