@@ -579,10 +579,10 @@ public class Player : MonoBehaviour
             jumpTrigger = trigger;
             if(autopilot)
             {
-                PerformAction();
+                if (action == ActionType.Roll) PerformRoll(); else PerformAction();
             }
         }
-        else
+        else if (!col.CompareTag("UniqJumpTrigger"))
         {
             // logic for uniq jump
             Jump = 4.5f;
@@ -614,7 +614,7 @@ public class Player : MonoBehaviour
                 anim.SetFloat("obstacleWidth", trigger.width);
                 anim.SetFloat("obstacleHeight", trigger.height);
                 jumpTrigger = trigger;
-                PerformAction();
+                if (trigger.actionType == ActionType.Roll) PerformRoll(); else PerformAction();
             }
         }
 
@@ -643,7 +643,7 @@ public class Player : MonoBehaviour
             jumpTrigger = trigger;
             if (autopilot)
             {
-                PerformAction();
+                if (action == ActionType.Roll) PerformRoll(); else PerformAction();
             }
         }
 

@@ -179,6 +179,29 @@ public class RunTests
 	}
 
 	[Fact]
+	public void AnActionTriggerMetMidJumpNeitherActsNorLandsTheRunner()
+	{
+		Game game = Scene.Fresh();
+		game.Run("play", "land", "hit Jump", "key up", "hit WallRun");
+		Assert.Equal(ActionType.Jump, game.Runner.currentActionType);
+		Assert.True(game.Runner.InAir);
+	}
+
+	[Fact]
+	public void AutopilotRollsUnderARollTriggerOnContactAndWhileInsideIt()
+	{
+		Game game = Scene.Fresh();
+		game.Run("play", "land", "autopilot on", "hit Roll");
+		Assert.Equal(ActionType.Roll, game.Runner.currentActionType);
+		Assert.True(game.Runner.anim.GetBool("roll"));
+		Assert.Equal(Vector3.zero, game.Velocity());
+		game = Scene.Fresh();
+		game.Run("play", "land", "hit Roll", "autopilot on", "wait 0.1");
+		Assert.Equal(ActionType.Roll, game.Runner.currentActionType);
+		Assert.Equal(Vector3.zero, game.Velocity());
+	}
+
+	[Fact]
 	public void AStarAddsAHundredToTheLevelAndIsTaken()
 	{
 		Game game = Scene.Fresh();
