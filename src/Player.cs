@@ -199,7 +199,7 @@ public class Player : MonoBehaviour
 
             SoundCoin.Play();
             GM.TextScores.text = GM.ScoresOnCurrentLevel.ToString();
-            GameObject msgGame = (GameObject)Instantiate(MessageScores, MessageScores.transform.position, Quaternion.identity);
+            GameObject msgGame = Instantiate(MessageScores, MessageScores.transform.position, Quaternion.identity);
             msgGame.GetComponent<ScalerEffect>().SetOn();
             msgGame.transform.parent = CanvasMain;
         }

@@ -17,7 +17,7 @@ public class TrackBehaviour : MonoBehaviour
 			{
 				// The upper bound is exclusive, so any prefab in obstacles can be picked.
 				int obstacleIndex = UnityEngine.Random.Range(0, obstacleCount);
-				GameObject obstacle = UnityEngine.Object.Instantiate<GameObject>(LocationGenerator.instance.obstacles[obstacleIndex], this.obstacleTransforms[i].position, Quaternion.identity);
+				GameObject obstacle = Instantiate(LocationGenerator.instance.obstacles[obstacleIndex], this.obstacleTransforms[i].position, Quaternion.identity);
 				// Parenting makes spawned obstacles move and get destroyed with their segment.
 				obstacle.transform.parent = base.transform;
 			}
