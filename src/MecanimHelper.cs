@@ -66,8 +66,7 @@ public class MecanimHelper : MonoBehaviour
     {
         yield return new WaitForSeconds(time);
         // If the bool was changed again in the meantime, this revert still overwrites it.
-        AnimToSet temp = animToSet;
-        temp.animator.SetBool(temp.name, temp.boolValue);
+        animToSet.animator.SetBool(animToSet.name, animToSet.boolValue);
     }  
 }
 

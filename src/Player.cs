@@ -258,7 +258,6 @@ public class Player : MonoBehaviour
         foreach (Touch touch in Input.touches)
         {
             Vector2 position = touch.position;
-            int count = touch.tapCount;
             TouchPhase phase = touch.phase;
 
             // Only one finger is tracked at a time; SwipeID of -1 means no finger is tracked. Its

@@ -30,7 +30,6 @@ namespace UnityEngine
 	{
 		public int fingerId;
 		public Vector2 position;
-		public int tapCount;
 		public TouchPhase phase;
 	}
 
